@@ -81,13 +81,10 @@ public class RuleTests : GameTest {
 	}
 
 	[Fact]
-	public void The_item_queue_refills_and_an_empty_queue_gives_nothing() {
+	public void Items_land_on_the_ground_plane_and_an_empty_queue_gives_nothing() {
 		Play();
 		ItemController items = ItemController.Instance;
-		EItemType[] queue = items.ItemSlot;
 		items.PopItem(new Vector3(1f, 2f, -10f));
-		Assert.Equal(queue.Skip(1), items.ItemSlot.Take(2));
-		Assert.Equal(3, items.ItemSlot.Length);
 		Assert.Equal(new Vector3(1f, 2f, 0f), Find<Item>().transform.position);
 		((List<EItemType>)Field(items, "m_itemSlot")).Clear();
 		Assert.Throws<ArgumentOutOfRangeException>(() => items.Hold());

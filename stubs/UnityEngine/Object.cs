@@ -66,7 +66,7 @@ namespace UnityEngine {
 
 		public void SetActive(bool value) { m_active = value; }
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(Type type) {
+		internal Component AddComponent(Type type) {
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
 			m_components.Add(c);
@@ -117,7 +117,7 @@ namespace UnityEngine {
 
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject.transform; } }
-		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
+		public string tag { get { return m_gameObject.tag; } }
 		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
