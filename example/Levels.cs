@@ -55,10 +55,7 @@ public static class Levels {
 	}
 
 	static void MainGame() {
-		GameObject cam = New("Main Camera", 0, 0);
-		cam.transform.position = new Vector3(0f, 0f, -10f);
-		cam.AddComponent<Camera>();
-		cam.AddComponent<CameraManager>();
+		MainCamera().AddComponent<CameraManager>();
 
 		GameObject watcher = New("DisasterWatcher", 0, 0);
 		DisasterWatcher dw = watcher.AddComponent<DisasterWatcher>();
@@ -109,6 +106,13 @@ public static class Levels {
 		Clicks["TestButton"] = uim.TestAddItem;
 	}
 
+	static GameObject MainCamera() {
+		GameObject cam = New("Main Camera", 0, 0);
+		cam.transform.position = new Vector3(0f, 0f, -10f);
+		cam.AddComponent<Camera>();
+		return cam;
+	}
+
 	static Disaster Disaster(string name, float x, float y, GameObject watcher) {
 		GameObject go = New(name, x, y, watcher);
 		go.tag = "Disaster";
@@ -124,9 +128,7 @@ public static class Levels {
 	}
 
 	static void Result() {
-		GameObject cam = New("Main Camera", 0, 0);
-		cam.transform.position = new Vector3(0f, 0f, -10f);
-		cam.AddComponent<Camera>();
+		MainCamera();
 		string[] markers = { "HumanKing", "HumanNormal", "HumanNormalWoman", "HumanFat" };
 		for (int i = 0; i < markers.Length; i++) New(markers[i], -5, 3 - i * 1.5f).AddComponent<SpriteRenderer>();
 		New("ResultManager", 0, 0).AddComponent<ResultManager>();

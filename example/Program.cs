@@ -59,8 +59,9 @@ public class Player {
 	public void Frame() {
 		Host.Step();
 		FadeOutPanelEventHandler fade = UnityEngine.Object.FindObjectOfType<FadeOutPanelEventHandler>();
-		if (fade != null && fade.GetComponent<Animator>().GetTrigger("TriggerFadeOut")) {
-			fade.GetComponent<Animator>().ResetTrigger("TriggerFadeOut");
+		Animator animator = fade != null ? fade.GetComponent<Animator>() : null;
+		if (animator != null && animator.GetTrigger("TriggerFadeOut")) {
+			animator.ResetTrigger("TriggerFadeOut");
 			m_fading = fade;
 			m_fadeEnd = Host.FrameCount + (int)(FadeTime / Host.FrameTime);
 		}
