@@ -60,6 +60,7 @@ public class GameManager : MonoBehaviour {
 			if (SingletonMonoBehaviour<NPCManager>.Instance.CurrentCount <= 0)
             {
                 m_GameStat = GameManagerStatus.STAT_GAMEOVER;
+				Time.timeScale = 1.0f;
                 m_RoutineTime = 3.0f;
             }
 

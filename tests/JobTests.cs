@@ -168,12 +168,16 @@ public class JobTests : GameTest {
 	[Fact]
 	public void With_no_survivors_mankind_is_extinct_and_the_title_returns() {
 		Play();
+		Run("jump on");
 		foreach (NPCAI npc in Humans()) Object.Destroy(npc.gameObject);
 		Run("wait 0.1");
 		Assert.Contains("Extinction...", Labels());
 		Assert.Contains("Survivors of Mankind:0", Labels());
-		Run("wait 3");
+		Run("wait 2.8");
+		Assert.Equal("MainGame", Host.Level);
+		Run("wait 0.2");
 		Assert.Equal("TitleScene", Host.Level);
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]
