@@ -14,7 +14,7 @@ public class SoundDestroyer: MonoBehaviour{
 	// Update is called once per frame
 	void Update () {
 		// The object lives exactly as long as its clip is playing.
-		if(!aus.isPlaying){
+		if(!aus || !aus.isPlaying){
 			Destroy(gameObject);
 		}
 	}

@@ -121,6 +121,11 @@ public class JobTests : GameTest {
 		Assert.InRange(Until(() => !effect), 3.3f, 3.6f);
 		Until(() => GameObject.Find("DisasterParent"));
 		Assert.Equal("Oyaji(Clone)", GameObject.Find("DisasterParent").transform.GetChild(0).name);
+		// A sound object with no source goes at once, with no error.
+		new GameObject("Silent").AddComponent<SoundDestroyer>();
+		Game.Frame();
+		Assert.Null(GameObject.Find("Silent"));
+		Assert.DoesNotContain("Error:", Out.ToString());
 	}
 
 	[Fact]
