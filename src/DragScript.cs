@@ -13,7 +13,6 @@ public class DragScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		bDraggingNow = false;
-		bDragEnabled = false;
 
 		Animator anim = GetComponent<Animator>();
 		anim.SetTrigger("FadeInTrigger");
@@ -40,7 +39,7 @@ public class DragScript : MonoBehaviour {
 
 	}
 	public void OnDragStartEvent(Image img){
-		if(bDraggingNow)
+		if(bDraggingNow || !bDragEnabled)
 			return;
 
 		Vector3 v3TouchScreenPos = Input.mousePosition;
@@ -53,12 +52,16 @@ public class DragScript : MonoBehaviour {
 
 
 	public void OnDragEvent(Image img){
+		if(!bDraggingNow)
+			return;
 		img.rectTransform.position = Input.mousePosition - v3TouchOffset;
 
 
 	}
 
 	public void OnDragEndEvent(Image img){
+		if(!bDraggingNow)
+			return;
 		Vector3 v3TouchScreenPos = Input.mousePosition;
 		Vector3 v3ImagePos = img.rectTransform.position;
 		Debug.Log("Drag end");
@@ -69,6 +72,7 @@ public class DragScript : MonoBehaviour {
 
 	public void Kill(){
 		bKillAtGoal = true;
+		bDragEnabled = false;
 		Animator anim = GetComponent<Animator>();
 		anim.SetTrigger("FadeOutTrigger");
 	}

@@ -148,7 +148,7 @@ public class ItemUIManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Indices 0, 1 and 2 map to NowPos, HoldPos and NextPos.
+	/// Indices 0, 1 and 2 map to NowPos, HoldPos and NextPos; only index 0 can be dragged.
 	/// </summary>
 	public void SetItemGoals(){
 		for(int i = 0; i < goItemList.Count; i++){
@@ -165,6 +165,7 @@ public class ItemUIManager : MonoBehaviour {
 
 			DragScript ds = goItemList[i].GetComponent<DragScript>();
 			if(ds){
+				ds.bDragEnabled = (i == 0);
 				ds.v3GoalPos = GameObject.Find(strGoPosName).transform.position;
 			}
 		}

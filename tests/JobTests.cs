@@ -4,6 +4,7 @@ using System.Reflection;
 using PelmeVo;
 using QuavaRen;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -202,6 +203,18 @@ public class JobTests : GameTest {
 		Run("wait 1");
 		EItemType[] queue = ItemController.Instance.ItemSlot;
 		GameObject top = ItemUIManager.Instance.goItemList[0];
+		// An icon below the top doesn't move, and its drop uses no item.
+		DragScript second = ItemUIManager.Instance.goItemList[1].GetComponent<DragScript>();
+		Image image = second.GetComponent<Image>();
+		Vector3 at = second.transform.position;
+		Input.mousePosition = at;
+		second.OnDragStartEvent(image);
+		Input.mousePosition = new Vector3(800f, 400f, 0f);
+		second.OnDragEvent(image);
+		second.OnDragEndEvent(image);
+		Assert.Equal(at, second.transform.position);
+		Assert.Null(Find<Item>());
+		Assert.Equal(queue, ItemController.Instance.ItemSlot);
 		Run("drag 800 400");
 		Item item = Find<Item>();
 		Assert.Equal(queue[0], item.ItemType);
@@ -212,6 +225,9 @@ public class JobTests : GameTest {
 		Assert.Equal(queue.Skip(1), ItemController.Instance.ItemSlot.Take(2));
 		BarShows(ItemController.Instance.ItemSlot);
 		Assert.True(GameObject.Find("ItemUI").GetComponent<AudioSource>().isPlaying);
+		// The next icon is on top now, and can be dragged.
+		Run("wait 1", "drag 400 300");
+		Assert.Equal(2, Object.FindObjectsOfType<Item>().Length);
 	}
 
 	[Fact]
