@@ -36,8 +36,7 @@ public class CameraManager : MonoBehaviour {
 		// Damping by 0.7 each frame makes the shake die out within a few frames.
 		Spd *= dump;
 		Pos += Spd * dt;
-		Vector3 ans = Pos + MasterPos;
-		transform.position = ans;
+		transform.position = Pos + MasterPos;
 		Acc = Vector3.zero;
 	}
 	public void addForce(){

@@ -62,8 +62,6 @@ public class DragScript : MonoBehaviour {
 	public void OnDragEndEvent(Image img){
 		if(!bDraggingNow)
 			return;
-		Vector3 v3TouchScreenPos = Input.mousePosition;
-		Vector3 v3ImagePos = img.rectTransform.position;
 		Debug.Log("Drag end");
 		// The drop point is the icon's position, so it is the pointer minus the grab offset.
 		ItemUIManager.Instance.PutItem(Input.mousePosition - v3TouchOffset);

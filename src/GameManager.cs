@@ -71,8 +71,7 @@ public class GameManager : MonoBehaviour {
 				float offsetTime = m_DefaultTime - m_RestTime;
 				DisasterData disaster = m_DisasterList[m_DisasterIndex];
 				if( offsetTime > disaster.startTime ){
-					DisasterData dis = m_DisasterList[m_DisasterIndex];
-					dis.disaster.activateDisaster();
+					disaster.disaster.activateDisaster();
 					m_DisasterIndex++;
 				}
 

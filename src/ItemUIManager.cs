@@ -180,8 +180,6 @@ public class ItemUIManager : MonoBehaviour {
 			return;
 		}
 
-		Vector3 v3Screen = Input.mousePosition;
-
 		GameObject oldTop = goItemList[0];
 		DragScript ds = oldTop.GetComponent<DragScript>();
 		ds.Kill();

@@ -102,9 +102,7 @@ namespace PelmeVo
 			get
 			{
 				// Only the list is copied; the WaypointNode objects are shared.
-				List<WaypointNode> workQueueList = new List<WaypointNode>(m_nodeList.ToArray());
-
-				return workQueueList;
+				return new List<WaypointNode>(m_nodeList);
 			}
 		}
 
