@@ -109,9 +109,9 @@ namespace PelmeVo
 		{
 			System.Array values = System.Enum.GetValues(typeof(EItemType));
 			// The upper bound is exclusive for ints, so this picks an index from 0 to count-1.
-			int count = Random.Range(0, values.Length);
+			int index = Random.Range(0, values.Length);
 			// Casting the index only works while the enum values run 0, 1, 2 with no gaps.
-			AddSlotItem((EItemType) count);
+			AddSlotItem((EItemType) index);
 		}
 
 		// スロットにアイテムを1個追加する

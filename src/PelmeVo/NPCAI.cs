@@ -260,7 +260,7 @@ namespace PelmeVo
 			{
 				// Each type draws on its own order above the base. Example: type value 2 gives
 				// sortingOrder 12.
-				spriteRenderer.sortingOrder = (int)s_defaultLayer + (int)this.NPCType;
+				spriteRenderer.sortingOrder = s_defaultLayer + (int)this.NPCType;
 			}
 
 			if (rigidbody2D != null)
@@ -293,11 +293,11 @@ namespace PelmeVo
 
 			m_waypointNodeList.ForEach(node => node.Reset());
 
-			WaypointNode node1 = m_waypointNodeList.Where(node => node.m_waypoint == i_targetPoint).FirstOrDefault();
+			WaypointNode targetNode = m_waypointNodeList.Where(node => node.m_waypoint == i_targetPoint).FirstOrDefault();
 
-			node1.m_cost = 0;
+			targetNode.m_cost = 0;
 
-			processList.Add(node1);
+			processList.Add(targetNode);
 
 			// ステップ
 			while (processList.Count > 0)
