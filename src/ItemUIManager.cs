@@ -113,8 +113,8 @@ public class ItemUIManager : MonoBehaviour {
 
 	public void AddItem(EItemType it){
 		string strIconName = "ItemIcon";
-		// Enum value 0 gets the rice ball icon. Types not listed fall back to "ItemIcon".
-		if((int)it == 0){
+		// Types not listed fall back to "ItemIcon".
+		if(it == EItemType.RiceBall){
 			strIconName = "ItemIcon_Onigiri";
 		}else if(it == EItemType.Money){
 			strIconName = "ItemIcon_Money";
