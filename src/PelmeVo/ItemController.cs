@@ -108,7 +108,7 @@ namespace PelmeVo
 		private void AddSlotItem()
 		{
 			System.Array values = System.Enum.GetValues(typeof(EItemType));
-			// The upper bound is exclusive for ints, so this picks an index from 0 to count-1.
+			// The upper bound is exclusive for ints, so this picks an index from 0 to values.Length-1.
 			int index = Random.Range(0, values.Length);
 			// Casting the index only works while the enum values run 0, 1, 2 with no gaps.
 			AddSlotItem((EItemType) index);
